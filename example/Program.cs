@@ -17,7 +17,7 @@ for(int i = 0; i < 3; i++)
 
 GameObject shell = level.Fire();
 Rigidbody body = shell.GetComponent<Rigidbody>();
-Console.WriteLine($"fire: ammo {level.Ammo.text}, shell at {shell.transform.position}, velocity {body.velocity}; again, empty: new shell {level.Fire() != shell}");
+Console.WriteLine($"fire: ammo {level.Ammo.text}, shell at {shell.transform.position}, velocity {body.velocity}");
 
 Collider plate = level.Plate.GetComponent<Collider>();
 Engine.Collide(shell, level.Plate, shell.transform.right, body.velocity);

@@ -44,12 +44,10 @@ public class Tank_Turret : MonoBehaviour
         CanShoot = true;
         currentammo = maxAmmo;
 
-        if(AmmoUI != null)
+        if(AmmoUI == null)
         {
-            // The tagged lookup runs only when AmmoUI was already assigned, replacing it with the
-            // tagged object's text.
             GameObject foundobject = GameObject.FindGameObjectWithTag("AmmoUI");
-            AmmoUI = foundobject.GetComponent<TextMeshProUGUI>();
+            AmmoUI = foundobject?.GetComponent<TextMeshProUGUI>();
         }
 
         if(AmmoUI != null)

@@ -1,4 +1,3 @@
-// One test a job, through the example's level, with the rules it rests on.
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -8,8 +7,6 @@ using Object = UnityEngine.Object;
 public class JobTests
 {
     Level level = new Level();
-
-    static int Count<T>() where T : Component => Object.FindObjectsOfType<T>().Length;
 
     // The contact normal leans off head-on by tilt.
     GameObject Hit(float tilt, float impulse, params GameObject[] targets)
@@ -62,7 +59,7 @@ public class JobTests
         Engine.Frame(1);
         Engine.Frame(1);
         Assert.Equal(("1/99", false, false), (level.Ammo.text, level.Slider.gameObject.activeSelf, level.Timer.gameObject.activeSelf));
-        // A short reserve fills the magazine partly; an empty one starts no reload.
+        // A short reserve fills the magazine partly; an empty one starts no reload; AddAmmo adds to it.
         level.Tank.maxAmmo = 5;
         level.Tank.FullAmmo = 2;
         for(int i = 0; i < 3; i++)
@@ -70,14 +67,20 @@ public class JobTests
             Engine.Keys.Add(KeyCode.R);
             Engine.Frame(1);
         }
-        Assert.Equal(("3/0", false), (level.Ammo.text, level.Slider.gameObject.activeSelf));
+        level.Tank.AddAmmo(5);
+        Assert.Equal(("3/5", false), (level.Ammo.text, level.Slider.gameObject.activeSelf));
     }
 
-    [Fact]
-    public void AddAmmoAddsToTheReserve()
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    [InlineData(false, false)]
+    public void AwakeKeepsTheAmmoLabelOrFindsItByTag(bool assigned, bool tagged)
     {
-        level.Tank.AddAmmo(5);
-        Assert.Equal("1/105", level.Ammo.text);
+        level.Tank.AmmoUI = assigned ? level.Timer : null;
+        level.Ammo.gameObject.tag = tagged ? "AmmoUI" : "Untagged";
+        Tank_Turret tank = Object.Instantiate(level.Tank.gameObject, Vector3.zero, Quaternion.identity).GetComponent<Tank_Turret>();
+        Assert.Same(assigned ? level.Timer : tagged ? level.Ammo : null, tank.AmmoUI);
     }
 
     // Once: no more shrapnel from a second piercing; too oblique or too weak: no piercing.
@@ -92,9 +95,9 @@ public class JobTests
         GameObject shell = Hit(tilt, impulse, level.Plate, Object.Instantiate(level.Plate, Vector3.zero, Quaternion.identity));
         Assert.Equal(pieces > 0, Physics.GetIgnoreCollision(level.Plate.GetComponent<Collider>(), shell.GetComponent<Collider>()));
         Assert.Equal(pieces > 0 ? 22 : 10, shell.GetComponent<Rigidbody>().velocity.magnitude, 3);
-        Assert.Equal(pieces, Count<Shrapnel_Intelligence>());
+        Assert.Equal(pieces, Object.FindObjectsOfType<Shrapnel_Intelligence>().Length);
         Engine.Frame(10);
-        Assert.Equal(0, Count<Shrapnel_Intelligence>());
+        Assert.Equal(0, Object.FindObjectsOfType<Shrapnel_Intelligence>().Length);
     }
 
     [Theory]

@@ -52,14 +52,12 @@ public static class Engine
         if(!Physics.GetIgnoreCollision(a.GetComponent<Collider>(), b.GetComponent<Collider>()))
         {
             Send(a, "OnCollisionEnter", new Collision(b, normal, impulse));
-            Send(b, "OnCollisionEnter", new Collision(a, -normal, -impulse));
         }
     }
 
     public static void Separate(GameObject a, GameObject b)
     {
         Send(a, "OnCollisionExit", new Collision(b, default, default));
-        Send(b, "OnCollisionExit", new Collision(a, default, default));
     }
 
     public static void Set(Component target, string field, object value)
