@@ -41,10 +41,9 @@ public class Tank_Shell : MonoBehaviour
             float InputAngleScale = Mathf.Abs((ImpactAngle - 90) / 90);
             float BPValue = PenetrationAngleCurve.Evaluate(InputAngleScale);
 
-            Vector3 ImpactForce = collision.impulse;
             // Impulse divided by the physics step turns it into a force-like value, so it scales
             // with fixedDeltaTime.
-            float ImpactForceMagnitude = ImpactForce.magnitude/Time.fixedDeltaTime;
+            float ImpactForceMagnitude = collision.impulse.magnitude/Time.fixedDeltaTime;
 
             // Effective thickness grows as the hit flattens, e.g. thickness 10 at 60 degrees from
             // 90 counts as 20, then times strength.
@@ -98,8 +97,7 @@ public class Tank_Shell : MonoBehaviour
         }
         if(collision.gameObject.layer == LayerMask.NameToLayer("Tank_Module")) //Collision with Tank_Module
         {
-            Vector3 ImpactForce = collision.impulse;
-            float ImpactForceMagnitude = ImpactForce.magnitude/Time.fixedDeltaTime;
+            float ImpactForceMagnitude = collision.impulse.magnitude/Time.fixedDeltaTime;
             
             Tank_Module Module = collision.gameObject.GetComponent<Tank_Module>();
 

@@ -46,8 +46,7 @@ public class Tank_Turret : MonoBehaviour
 
         if(AmmoUI == null)
         {
-            GameObject foundobject = GameObject.FindGameObjectWithTag("AmmoUI");
-            AmmoUI = foundobject?.GetComponent<TextMeshProUGUI>();
+            AmmoUI = GameObject.FindGameObjectWithTag("AmmoUI")?.GetComponent<TextMeshProUGUI>();
         }
 
         if(AmmoUI != null)
