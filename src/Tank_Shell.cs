@@ -76,15 +76,15 @@ public class Tank_Shell : MonoBehaviour
                         {
                             Vector3 ShrapnelForwardVector = (transform.right + Random.insideUnitSphere*ShrapnelRandomizer).normalized;
 
-                            GameObject Shrapnel = Instantiate(ShrapnelPrefab, Parent.transform.position, Quaternion.LookRotation(ShrapnelForwardVector), Parent.transform);
+                            GameObject ShrapnelPiece = Instantiate(ShrapnelPrefab, Parent.transform.position, Quaternion.LookRotation(ShrapnelForwardVector), Parent.transform);
 
                             // Shrapnel ignores the pierced armour and the shell;
                             // Shrapnel_Intelligence re-enables the armour collision on exit.
-                            Physics.IgnoreCollision(collision.collider, Shrapnel.GetComponent<Collider>());
-                            Physics.IgnoreCollision(GetComponent<Collider>(), Shrapnel.GetComponent<Collider>());
+                            Physics.IgnoreCollision(collision.collider, ShrapnelPiece.GetComponent<Collider>());
+                            Physics.IgnoreCollision(GetComponent<Collider>(), ShrapnelPiece.GetComponent<Collider>());
 
-                            Shrapnel.GetComponent<Rigidbody>().AddForce(-ShrapnelForwardVector*((ImpactForceMagnitude + FinalForce)*ShrapnelForcePercentage));
-                            Shrapnel.GetComponent<Shrapnel_Intelligence>().ShellCollider = collision.gameObject;
+                            ShrapnelPiece.GetComponent<Rigidbody>().AddForce(-ShrapnelForwardVector*((ImpactForceMagnitude + FinalForce)*ShrapnelForcePercentage));
+                            ShrapnelPiece.GetComponent<Shrapnel_Intelligence>().ShellCollider = collision.gameObject;
                         }
 
                         if(Once == true)

@@ -148,10 +148,10 @@ public class Tank_Turret : MonoBehaviour
 
             // Refills the magazine from the reserve, e.g. maxAmmo 5, currentammo 2, FullAmmo 1
             // moves only 1 round.
-            int Calculator = maxAmmo - currentammo;
-            Calculator = (FullAmmo - Calculator >= 0) ? Calculator : FullAmmo;
-            currentammo += Calculator;
-            FullAmmo -= Calculator;
+            int AmmoToLoad = maxAmmo - currentammo;
+            AmmoToLoad = (FullAmmo - AmmoToLoad >= 0) ? AmmoToLoad : FullAmmo;
+            currentammo += AmmoToLoad;
+            FullAmmo -= AmmoToLoad;
 
             if(FullAmmo < 0)
             {
